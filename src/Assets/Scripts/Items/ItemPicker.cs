@@ -1,0 +1,102 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ItemPicker : MonoBehaviour
+{
+    [SerializeField]
+    private Doge _doge;
+
+    private bool _e;
+    private UI_Manager _uIManager;
+
+    void Awake()
+    {
+        _e = false;
+        _uIManager = FindFirstObjectByType<UI_Manager>();
+    }
+
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.E) && _eee)
+        {
+            _e = true;
+        }
+    }
+
+    private bool _eee;
+    private void OnTriggerExit2D(Collider2D collision)
+    {//cannot trigger if not on hitbox
+        if (!collision.CompareTag("Item"))
+        {
+            return;
+        }
+        _eee = false;
+    }
+
+    private void OnTriggerStay2D(Collider2D collision)
+    {//e key is bounded to this and only does something if they are on the hitbox of the item
+        if (_uIManager._menuOpen)//cannot trigger on menu
+        {
+            _eee = false;
+            return;
+        }
+
+        if (!collision.CompareTag("Item") && !collision.CompareTag("InteractableProp"))
+        {
+            return;
+        }
+
+        _eee = true;
+        if (_e)//check for key press
+        {
+            ItemEffect(collision.GetComponent<BaseItem>());
+        }
+    }
+
+    private void ItemEffect(BaseItem item)
+    {
+        _e = false;
+        if (item is JohnKoralls) //its a john koralls, update stomach and damage values
+        {
+            _doge._stomach += (item as JohnKoralls)._stomachHeal;
+            _doge._stomach = Mathf.Min(_doge._stomach, _doge._maxStomachBook);
+            _doge._hp += (item as JohnKoralls)._damageHeal;
+            _doge._hp = Mathf.Min(_doge._hp, _doge._maxHp);
+        }
+        else if (item is Radio)
+        {//it is a radio, start the radio text warping
+            _uIManager._menuOpen = true;
+            
+            Destroy(item._activeInteract);
+            _uIManager._dialogue = true;
+            foreach (var text in (item as Radio)._text)
+            {
+                _uIManager._dialogueText.Add(text);
+            }
+            foreach (var voice in (item as Radio)._voicelines)
+            {
+                _uIManager._voiceText.Add(voice);
+            }
+            _uIManager._radioSource = (item as Radio)._voices;
+            _uIManager._radioSource.clip = _uIManager._voiceText[0];
+            _uIManager._radioSource.Play();
+            //animation for talking on the radio setting
+            item.gameObject.GetComponent<Animator>().SetBool("talking",true);
+        }
+        else if (item is Car)
+        {
+            SceneManager.LoadScene((item as Car)._loadSceneidx);
+            //sceneload
+        }
+        if (item._consumable)//if the item is consumable, delete it
+        {
+            Destroy(item.gameObject);
+        }
+    }
+}
