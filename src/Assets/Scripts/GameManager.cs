@@ -36,6 +36,7 @@ public class GameManager : MonoBehaviour
     {
         if (_instance != null)
         {
+            _instance._player = FindFirstObjectByType<Doge>();
             _instance.CheckUpgrades();
         }
 
