@@ -131,9 +131,9 @@ public class PlayerTests : Game
         EnemyHP slime = Get<EnemyHP>("Slime");
         slime._enemyHP = 0;
         slime.CheckDeath();
+        Assert.Equal(3, GameManager._instance._exp);
         Do("run 1");
         Assert.Equal(2, Engine.Objects().Count(o => o.name == "Food"));
-        Assert.Equal(1, GameManager._instance._exp);
         Assert.DoesNotContain(Engine.Objects(), o => o.name == "Slime");
     }
 

@@ -292,7 +292,6 @@ public class UI_Manager : MonoBehaviour
     {
         _gameManager._upgrades.Add(_gameManager._allUpgrades[_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeIdx]);
         _menuOpen = false;
-        _levelUpMenu.SetActive(false);
         if (_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeCodeName == "Stomach+")
         {
             _player._stomach = _player._maxStomachBook + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0]);
@@ -305,6 +304,7 @@ public class UI_Manager : MonoBehaviour
         {
             Destroy(button.GetComponentInChildren<UpgradeBase>().gameObject);
         }
+        _levelUpMenu.SetActive(false);
         _gameManager.CheckUpgrades();
 
     }
