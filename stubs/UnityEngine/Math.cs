@@ -41,7 +41,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 left => new Vector3(-1, 0);
         public static Vector3 right => new Vector3(1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, E, Space, Escape, A, D, W, S, LeftArrow, RightArrow, UpArrow, DownArrow
+        E, Space, Escape
     }
 
     public static class Input
