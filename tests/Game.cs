@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,16 +30,7 @@ public abstract class Game
     protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
 
     // a field of any access
-    protected static T Field<T>(object target, string field)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-                return (T)f.GetValue(target);
-        }
-        throw new System.MissingFieldException(field);
-    }
+    protected static T Field<T>(object target, string field) => (T)Scenes.Field(target, field).GetValue(target);
 
     protected static Doge Doge => Get<Doge>("Doge");
 }

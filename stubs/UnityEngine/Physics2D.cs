@@ -72,13 +72,14 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> all = Colliders().ToList();
+            List<Rigidbody2D> bodies = all.Select(c => c.Body).ToList();
             Dictionary<(int, int), (Collider2D, Collider2D)> now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.Body, rb = b.Body;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || ReferenceEquals(ra, rb) || !Overlap(a, b))
                         continue;
                     (int, int) key = (a._order, b._order);
