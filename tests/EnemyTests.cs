@@ -150,7 +150,7 @@ public class EnemyTests : Game
         for (int i = 1; i <= 4; i++)
             Do($"send UpgradeSlot#{i} SetText 0", "click 0", "run 1", $"send UpgradeSlot#{i} SetText -1");
         Assert.Equal(new[] { "Sharp Teeth", "Loud Bark", "Thick Fur" }, keep.keep.Select(u => u._name));
-        Do("send KeepSlot#1 SetText 0", "click 0", "run 1", "send KeepSlot#1 SetText -1");
+        Do("send KeepSlot#1 SetText 0", "click 0", "run 1", "click 0", "run 1", "send KeepSlot#1 SetText -1");
         Assert.Equal(new[] { "Loud Bark", "Thick Fur" }, keep.keep.Select(u => u._name));
         Assert.False(Get<UpgradeSlot>("UpgradeSlot")._chosen);
     }
@@ -168,6 +168,17 @@ public class EnemyTests : Game
         Assert.False(Find("CollarCutscene").activeSelf);
         Do("run 30");
         Assert.False(UI_Manager._instance._menuOpen);
+    }
+
+    [Fact]
+    public void CollarDroppedAfterAMenuOpenAtStartCloses()
+    {
+        UI_Manager._instance._menuOpen = true;
+        Do("run 1");
+        UI_Manager._instance._menuOpen = false;
+        Touch("Slime");
+        Do("run 10");
+        Assert.True(Find("CollarCutscene").activeSelf);
     }
 
     [Fact]

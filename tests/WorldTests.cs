@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,7 +21,7 @@ public class WorldTests : Game
     [Fact]
     public void LevelUp()
     {
-        Manager._exp = 3;
+        Manager._exp = 6;
         Do("run 1");
         Assert.True(Find("LevelUpNotification").activeSelf);
         Assert.True(Ui._menuOpen);
@@ -38,6 +39,7 @@ public class WorldTests : Game
         Assert.False(Find("LevelUpMenu").activeSelf);
         Assert.False(Ui._menuOpen);
         Assert.Null(Find("Button1").GetComponentInChildren<UpgradeBase>());
+        Assert.Equal(3, Manager._exp);
         Assert.Equal(offered[1]._name == "Big Belly" ? 15 : 4, offered[1]._name == "Big Belly" ? Doge._stomach : Doge._hp);
     }
 
@@ -46,6 +48,23 @@ public class WorldTests : Game
     {
         Upgrades(0, 1, 2, 3, 4, 5);
         Assert.Equal(new[] { 2f, 1, 4, 15, 1, 1 }, new[] { Doge._attackPower, Doge._barkDamage, Doge._maxHp, Doge._maxStomachBook, Manager._expToNextLevelReduction, Manager._addEnemyDrops });
+    }
+
+    [Fact]
+    public void DecimalDataReadTheSameInAnyCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Manager._allUpgrades[0]._data[0] = "0.5";
+            Upgrades(0);
+            Assert.Equal(1.5f, Doge._attackPower);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -73,6 +92,18 @@ public class WorldTests : Game
         Assert.Equal(15, Doge._stomach);
         Assert.Equal(2, Doge._hp);
         Assert.DoesNotContain(Engine.Objects(), o => o.name == "Food");
+    }
+
+    [Fact]
+    public void KeyPressedAfterLeavingAPropIsNotKept()
+    {
+        Place(-4.5f, 0);
+        Do("run 2");
+        Place(0, 0);
+        Do("run 2", "press E", "run 2");
+        Place(0, -3.5f);
+        Do("run 2");
+        Assert.Contains(Engine.Objects(), o => o.name == "Food");
     }
 
     [Fact]

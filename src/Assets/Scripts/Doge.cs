@@ -149,10 +149,10 @@ public class Doge : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
+        _gameManager = FindFirstObjectByType<GameManager>();
+
         if(_uIManager._menuOpen)
             return;
-        
-        _gameManager = FindFirstObjectByType<GameManager>();
 
         if(_gameManager._collarDone)
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
@@ -101,7 +102,7 @@ public class GameManager : MonoBehaviour
         _pstomachBackUp = _player._stomach;
         _expToNextLevel = 1.0f + 2.0f * (_upgrades.Count - Mathf.Min(_expToNextLevelReduction, _upgrades.Count) + 1);
 
-        if (_exp >= _expToNextLevel)
+        if (_exp >= _expToNextLevel && !_uIManager._menuOpen)
         {
             _exp -= _expToNextLevel;
             _uIManager._menuOpen = true;
@@ -148,27 +149,27 @@ public class GameManager : MonoBehaviour
         {
             if (upgrade._upgradeCodeName == "Attack+")
             {
-                _player._attackPower += float.Parse(upgrade._data[0]);
+                _player._attackPower += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Stomach+")
             {
-                _player._maxStomachBook += float.Parse(upgrade._data[0]);
+                _player._maxStomachBook += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Exp+")
             {
-                _expToNextLevelReduction += float.Parse(upgrade._data[0]);
+                _expToNextLevelReduction += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Health+")
             {
-                _player._maxHp += float.Parse(upgrade._data[0]);
+                _player._maxHp += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Bark")
             {
-                _player._barkDamage += float.Parse(upgrade._data[0]);
+                _player._barkDamage += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Drops")
             {
-                _addEnemyDrops += float.Parse(upgrade._data[0]);
+                _addEnemyDrops += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
         }
     }

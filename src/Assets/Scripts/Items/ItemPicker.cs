@@ -32,7 +32,7 @@ public class ItemPicker : MonoBehaviour
     private bool _eee;
     private void OnTriggerExit2D(Collider2D collision)
     {//cannot trigger if not on hitbox
-        if (!collision.CompareTag("Item"))
+        if (!collision.CompareTag("Item") && !collision.CompareTag("InteractableProp"))
         {
             return;
         }

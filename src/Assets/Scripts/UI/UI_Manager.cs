@@ -3,6 +3,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class UI_Manager : MonoBehaviour
 {
@@ -294,11 +295,11 @@ public class UI_Manager : MonoBehaviour
         _menuOpen = false;
         if (_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeCodeName == "Stomach+")
         {
-            _player._stomach = _player._maxStomachBook + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0]);
+            _player._stomach = _player._maxStomachBook + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0], CultureInfo.InvariantCulture);
         }
         if (_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeCodeName == "Health+")
         {
-            _player._hp = _player._maxHp + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0]);
+            _player._hp = _player._maxHp + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0], CultureInfo.InvariantCulture);
         }
         foreach (GameObject button in _levelUpButtons)
         {

@@ -87,6 +87,7 @@ public class UpgradeKeep : MonoBehaviour
                         keep.RemoveAt(_uIManager.currentKeepSlotID);
                         _keptupgradeSlots[_uIManager.currentKeepSlotID].GetComponent<UpgradeSlot>()._chosen = false;
                         _keptupgradeSlots.RemoveAt(_uIManager.currentKeepSlotID);
+                        _uIManager.currentKeepSlotID = -1;
                     }
                 }
             }
