@@ -7,7 +7,7 @@ public class UpgradeSlot : MonoBehaviour
     public GameManager _gameManager;
     public bool _chosen;
     bool _last;
-    UpgradeBase _gameObject;
+    UpgradeBase _shownUpgrade;
 
     private void Awake()
     {
@@ -20,8 +20,8 @@ public class UpgradeSlot : MonoBehaviour
     {
         if(_upgradeNo < _gameManager._upgrades.Count)
         {
-            _gameObject = Instantiate(_gameManager._upgrades[_upgradeNo], transform.position, Quaternion.identity, transform);
-            _gameObject.gameObject.transform.localScale = new Vector3(0.5f, 0.5f);
+            _shownUpgrade = Instantiate(_gameManager._upgrades[_upgradeNo], transform.position, Quaternion.identity, transform);
+            _shownUpgrade.transform.localScale = new Vector3(0.5f, 0.5f);
         }
     }
     private void Update()
@@ -30,12 +30,12 @@ public class UpgradeSlot : MonoBehaviour
         {
             if (_chosen)
             {
-                Destroy(_gameObject.gameObject.gameObject.gameObject.gameObject);
+                Destroy(_shownUpgrade.gameObject);
             }
             else
             {
-                _gameObject = Instantiate(_gameManager._upgrades[_upgradeNo], transform.position, Quaternion.identity, transform);
-                _gameObject.gameObject.transform.localScale = new Vector3(0.5f, 0.5f);
+                _shownUpgrade = Instantiate(_gameManager._upgrades[_upgradeNo], transform.position, Quaternion.identity, transform);
+                _shownUpgrade.transform.localScale = new Vector3(0.5f, 0.5f);
             }
         }
         _last = _chosen;
