@@ -6,12 +6,12 @@ public class ItemPicker : MonoBehaviour
     [SerializeField]
     private Doge _doge;
 
-    private bool _e;
+    private bool _ePressed;
     private UI_Manager _uIManager;
 
     void Awake()
     {
-        _e = false;
+        _ePressed = false;
         _uIManager = FindFirstObjectByType<UI_Manager>();
     }
 
@@ -23,27 +23,27 @@ public class ItemPicker : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.E) && _eee)
+        if (Input.GetKeyDown(KeyCode.E) && _onInteractable)
         {
-            _e = true;
+            _ePressed = true;
         }
     }
 
-    private bool _eee;
+    private bool _onInteractable;
     private void OnTriggerExit2D(Collider2D collision)
     {//cannot trigger if not on hitbox
         if (!collision.CompareTag("Item") && !collision.CompareTag("InteractableProp"))
         {
             return;
         }
-        _eee = false;
+        _onInteractable = false;
     }
 
     private void OnTriggerStay2D(Collider2D collision)
     {//e key is bounded to this and only does something if they are on the hitbox of the item
         if (_uIManager._menuOpen)//cannot trigger on menu
         {
-            _eee = false;
+            _onInteractable = false;
             return;
         }
 
@@ -52,8 +52,8 @@ public class ItemPicker : MonoBehaviour
             return;
         }
 
-        _eee = true;
-        if (_e)//check for key press
+        _onInteractable = true;
+        if (_ePressed)//check for key press
         {
             ItemEffect(collision.GetComponent<BaseItem>());
         }
@@ -61,7 +61,7 @@ public class ItemPicker : MonoBehaviour
 
     private void ItemEffect(BaseItem item)
     {
-        _e = false;
+        _ePressed = false;
         if (item is JohnKoralls) //its a john koralls, update stomach and damage values
         {
             _doge._stomach += (item as JohnKoralls)._stomachHeal;
