@@ -91,7 +91,7 @@ public static class Program
         s.AppendLine($"scene {Engine.Scene}, frame {Time.frameCount}");
         string upgrades = gm._upgrades.Count == 0 ? "none" : string.Join(", ", gm._upgrades.Select(u => u._name));
         s.AppendLine($"Doge at {doge.transform.position}, facing {(doge.transform.localScale.x < 0 ? "left" : "right")}, " +
-            $"head {F(Find("Head").transform.rotation.eulerAngles.z)} deg, hp {F(doge._hp)}/{F(doge._maxHp)}, stomach {F(doge._stomach)}/{F(doge._maxStomachBook)}, " +
+            $"head {F(Find("Head").transform.rotation.eulerAngles.z)} deg, hp {F(doge._hp)}/{F(doge._maxHp)}, stomach {F(doge._stomach)}/{F(doge._maxStomach)}, " +
             $"attack {F(doge._attackPower)}, exp {F(gm._exp)}/{F(gm._expToNextLevel)}, collar {(Find("Collar").activeSelf ? "on" : "off")}, upgrades: {upgrades}");
         s.AppendLine($"HUD {OnOff(ui._ui)}: hearts {GameObject.FindGameObjectsWithTag("DogeHealth").Length}, " +
             $"hunger bar {F(Find("HungerBar").transform.localScale.x)}, health bar {F(Find("HealthBar").transform.localScale.x)}, exp bar {F(Find("ExpBar").transform.localScale.x)}, " +

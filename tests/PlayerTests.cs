@@ -106,7 +106,7 @@ public class PlayerTests : Game
         Doge._stomach = 2;
         Do("click 1", "run 1");
         Assert.Equal(2, Doge._stomach);
-        Doge._maxStomachBook = 4;
+        Doge._maxStomach = 4;
         Doge._stomach = 0.9f;
         Do("click 1", "run 1");
         Assert.Equal(0.9f, Doge._stomach);

@@ -47,7 +47,7 @@ public class WorldTests : Game
     public void EachUpgradeApplies()
     {
         Upgrades(0, 1, 2, 3, 4, 5);
-        Assert.Equal(new[] { 2f, 1, 4, 15, 1, 1 }, new[] { Doge._attackPower, Doge._barkDamage, Doge._maxHp, Doge._maxStomachBook, Manager._expToNextLevelReduction, Manager._addEnemyDrops });
+        Assert.Equal(new[] { 2f, 1, 4, 15, 1, 1 }, new[] { Doge._attackPower, Doge._barkDamage, Doge._maxHp, Doge._maxStomach, Manager._expToNextLevelReduction, Manager._addEnemyDrops });
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class WorldTests : Game
         Place(0, -3.5f);
         Do("run 2");
         Assert.NotNull(Get<BaseItem>("Food")._activeInteract);
-        Doge._maxStomachBook = 30;
+        Doge._maxStomach = 30;
         Doge._stomach = 5;
         Doge._hp = 1;
         Do("press E", "run 2");

@@ -22,7 +22,7 @@ public class Doge : MonoBehaviour
 
     //Stomach
     public float _baseStomach = 10;
-    public float _maxStomachBook;
+    public float _maxStomach;
     public float _stomach;
     public float _weakStomachThreshold = 20f;
 
@@ -127,8 +127,8 @@ public class Doge : MonoBehaviour
         _barkDamage = 0;
         _topSpeed = _baseTopSpeed;
 
-        _maxStomachBook = _baseStomach;
-        _stomach = _maxStomachBook;
+        _maxStomach = _baseStomach;
+        _stomach = _maxStomach;
 
         _attackPower = _baseAttackPower;
 
@@ -211,7 +211,7 @@ public class Doge : MonoBehaviour
 
     private void DogeBark()
     {
-        if((_stomach / _maxStomachBook) * 100 <= _weakStomachThreshold)
+        if((_stomach / _maxStomach) * 100 <= _weakStomachThreshold)
             return;
 
         if(_barkCooldownTimer > 0)
@@ -351,7 +351,7 @@ public class Doge : MonoBehaviour
 
         _topSpeed = _baseTopSpeed;
 
-        if((_stomach / _maxStomachBook) * 100 <= _weakStomachThreshold)
+        if((_stomach / _maxStomach) * 100 <= _weakStomachThreshold)
             _topSpeed = _baseTopSpeed / 4;
 
         _currentSpeed += _input * _accelleration;

@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
     {//sets player specifications based on the upgrades that are equipped
         _player._maxHp = _player._baseHp;
         _player._attackPower = _player._baseAttackPower;
-        _player._maxStomachBook = _player._baseStomach;
+        _player._maxStomach = _player._baseStomach;
 
         _expToNextLevelReduction = 0;
         _player._barkDamage = 0;
@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour
             }
             else if (upgrade._upgradeCodeName == "Stomach+")
             {
-                _player._maxStomachBook += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
+                _player._maxStomach += float.Parse(upgrade._data[0], CultureInfo.InvariantCulture);
             }
             else if (upgrade._upgradeCodeName == "Exp+")
             {

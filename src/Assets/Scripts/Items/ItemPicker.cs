@@ -65,7 +65,7 @@ public class ItemPicker : MonoBehaviour
         if (item is JohnKoralls) //its a john koralls, update stomach and damage values
         {
             _doge._stomach += (item as JohnKoralls)._stomachHeal;
-            _doge._stomach = Mathf.Min(_doge._stomach, _doge._maxStomachBook);
+            _doge._stomach = Mathf.Min(_doge._stomach, _doge._maxStomach);
             _doge._hp += (item as JohnKoralls)._damageHeal;
             _doge._hp = Mathf.Min(_doge._hp, _doge._maxHp);
         }

@@ -122,7 +122,7 @@ public class UI_Manager : MonoBehaviour
         {
             Dialogue();
         }
-        if(_player._stomach / _player._maxStomachBook * 100 <= _player._weakStomachThreshold)
+        if(_player._stomach / _player._maxStomach * 100 <= _player._weakStomachThreshold)
         {
             _orange.SetActive(true);
         }
@@ -156,7 +156,7 @@ public class UI_Manager : MonoBehaviour
                 }
             }
         }
-        _hungerbar.transform.localScale = new Vector3(FindFirstObjectByType<Doge>()._stomach / FindFirstObjectByType<Doge>()._maxStomachBook * 2, 0.1f, 1);
+        _hungerbar.transform.localScale = new Vector3(FindFirstObjectByType<Doge>()._stomach / FindFirstObjectByType<Doge>()._maxStomach * 2, 0.1f, 1);
         _healthbar.transform.localScale = new Vector3(FindFirstObjectByType<Doge>()._hp / FindFirstObjectByType<Doge>()._maxHp * 2, 0.1f, 1);
         _expBar.transform.localScale = new Vector3(_gameManager._exp / _gameManager._expToNextLevel * 2, 0.1f, 1);
 
@@ -295,7 +295,7 @@ public class UI_Manager : MonoBehaviour
         _menuOpen = false;
         if (_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeCodeName == "Stomach+")
         {
-            _player._stomach = _player._maxStomachBook + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0], CultureInfo.InvariantCulture);
+            _player._stomach = _player._maxStomach + float.Parse(_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._data[0], CultureInfo.InvariantCulture);
         }
         if (_levelUpButtons[buttonID].GetComponentInChildren<UpgradeBase>()._upgradeCodeName == "Health+")
         {
