@@ -173,7 +173,7 @@ public class UI_Manager : MonoBehaviour
         if (_showDesc)
         {
             _radioText.gameObject.SetActive(true);
-            _speechBubble.gameObject.SetActive(true);
+            _speechBubble.SetActive(true);
         }
         
     }
@@ -185,7 +185,7 @@ public class UI_Manager : MonoBehaviour
             return;
         }
         _radioText.gameObject.SetActive(true);
-        _speechBubble.gameObject.SetActive(true);
+        _speechBubble.SetActive(true);
     }
 
     public void Desc(int buttonID)
@@ -240,7 +240,7 @@ public class UI_Manager : MonoBehaviour
 
     public void CloseMenu()
     {
-        bool myBool = true;
+        bool noSubMenuOpen = true;
         foreach (GameObject menu in _menus)
         {
             if (menu.activeSelf)
@@ -249,11 +249,11 @@ public class UI_Manager : MonoBehaviour
                 {
                     menu.GetComponent<Animator>().SetTrigger("out");
                 }
-                myBool = false;
+                noSubMenuOpen = false;
                 
             }
         }
-        if (myBool)
+        if (noSubMenuOpen)
         {
             _menuAnimator.SetTrigger("out");
             _ui.GetComponent<Animator>().SetBool("visible", true);
