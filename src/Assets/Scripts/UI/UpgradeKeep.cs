@@ -30,7 +30,7 @@ public class UpgradeKeep : MonoBehaviour
         {
             Destroy(keepSlot);
         }
-        for (int l = 0; l < 3; l++)
+        for (int l = 0; l < _keepAmount; l++)
         {
             GameObject newSlot = Instantiate(_upgradeKeepSlot, transform.position + new Vector3(-1.45f * 200, 0.70f * 200 - l * 0.65f * 200, 0), Quaternion.identity, transform);
             newSlot.GetComponent<KeepSlot>()._keepSlotID = l;
